@@ -172,6 +172,14 @@ public class CameraPanCutscene
             // t reaches exactly 1 only by the clamp below, so the last frame is shown once before
             // stopping.
             if (t == 1 || Input.GetKeyDown(KeyCode.U)) { stop(); return; }
+            // Example: speed 7 m/s, spline 70 m, 60 fps gives about 0.00167 per frame, about 10 s
+            // total.
+            t += (Time.deltaTime * cutscene.speedMPerSec) / spline.GetLength();
+            // Clamp so the evaluation below stays within the spline and shows the last position;
+            // the stop happens on the next update.
+            if (t > 1) {
+                t = 1;
+            }
             int index = SplineUtility.SplineToCurveT( spline, t, out float scaledt);
             var pos = (Vector3)CurveUtility.EvaluatePosition(spline.GetCurve(index), scaledt);
             // Rotation is slerped per segment with the same local t as the position, so each
@@ -184,16 +192,6 @@ public class CameraPanCutscene
             // Roll keeps accumulating, overriding whatever z the waypoint rotations had.
             rot.z = roll;
             PiperMain.p.game.playerObject.teleport(pos, rot);
-
-            // Example: speed 7 m/s, spline 70 m, 60 fps gives about 0.00167 per frame, about 10 s
-            // total.
-            t += (Time.deltaTime * cutscene.speedMPerSec) / spline.GetLength();
-            // Clamp so the evaluation above stays within the spline; the stop happens on the next
-            // update.
-            if (t > 1) {
-                t = 1;
-                return;
-            }
         } else if (Input.GetKeyDown(KeyCode.U)) {
             play();
         }

@@ -1,0 +1,1 @@
+public enum ConnectionPointType { Input, Output, IntermediateConnection }

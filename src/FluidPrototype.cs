@@ -1,0 +1,6 @@
+using Unity.Mathematics;
+
+public class FluidPrototype
+{
+    public float3 color;
+}

@@ -1,0 +1,1 @@
+public enum FluidPrototypeId { None, Water, Oxygen, Coolant, Fuel }

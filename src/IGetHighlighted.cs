@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public interface IGetHighlighted
+{
+    void HighlightOn();
+    void HighlightOff();
+    GameObject GetGameObject();
+}

@@ -1,0 +1,1 @@
+public enum PipeType { Small, Medium, Large }

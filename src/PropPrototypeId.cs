@@ -1,0 +1,1 @@
+public enum PropPrototypeId { EndGoalSink, HabPanel3, UnpackerBooster, Decrypter, Tank }

@@ -1,0 +1,4 @@
+public class WorldData
+{
+    public ulong currentTick;
+}
