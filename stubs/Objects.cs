@@ -172,11 +172,7 @@ namespace UnityEngine
         public float GetFloat(string name) => parameters.GetValueOrDefault(name);
     }
 
-    public class Material
-    {
-        public string name;
-        public Material(string name) { this.name = name; }
-    }
+    public class Material { }
 
     public class MaterialPropertyBlock
     {

@@ -139,7 +139,7 @@ public class EngineScriptTests
     public void HologramColoursEveryRendererInactiveOnesToo()
     {
         var hologram = new GameObject("hologram").AddComponent<PlatformHologram>();
-        (hologram.goodMaterial, hologram.errorMaterial) = (new Material("good"), new Material("error"));
+        (hologram.goodMaterial, hologram.errorMaterial) = (new Material(), new Material());
         var hidden = new GameObject("hidden");
         hidden.transform.SetParent(hologram.transform);
         hidden.SetActive(false);
