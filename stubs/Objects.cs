@@ -19,18 +19,18 @@ namespace UnityEngine
     public class Object
     {
         // Every component ever added; the finders look at those whose object is active, newest first.
-        static readonly List<Object> live = new List<Object>();
+        static readonly List<Component> live = new List<Component>();
         static ulong lastId;
         ulong id = ++lastId;
         public string name;
 
         public EntityId GetEntityId() => new EntityId { id = id };
 
-        internal static void Register(Object obj) => live.Add(obj);
+        internal static void Register(Component component) => live.Add(component);
 
         public static T[] FindObjectsByType<T>(FindObjectsSortMode sortMode) where T : Object
         {
-            return live.OfType<Component>().Where(c => c.gameObject.activeInHierarchy).OfType<T>().Reverse().ToArray();
+            return live.Where(c => c.gameObject.activeInHierarchy).OfType<T>().Reverse().ToArray();
         }
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsByType<T>(FindObjectsSortMode.None).FirstOrDefault();
