@@ -19,10 +19,10 @@ public static class CanPlacePipe
             };
         }
 
-        float magnitude = (from - to).sqrMagnitude;
+        float sqrLength = (from - to).sqrMagnitude;
         // Too short is checked before too long, so a negative maxLength still reports the short
         // error first for tiny pipes.
-        if (magnitude < minLength * minLength)
+        if (sqrLength < minLength * minLength)
         {
             return new CanPlacePipeResult
             {
@@ -31,7 +31,7 @@ public static class CanPlacePipe
             };
         }
         
-        if (magnitude >= maxLength * maxLength)
+        if (sqrLength >= maxLength * maxLength)
         {
             return new CanPlacePipeResult
             {
@@ -59,8 +59,7 @@ public static class CanPlacePipe
     unsafe public static CanPlacePipeResult Check(ConnectionPoint* from, ConnectionPoint* to, Vector3 playerPos, float interactDistance, float maxLength)
     {
         var world = PiperMain.p.game.world;
-        Vector3 fromPos = from->getPosition(world);
-        return CheckCore(from, fromPos, from->pipeType, to, to->getPosition(world), playerPos, interactDistance, maxLength);
+        return CheckCore(from, from->getPosition(world), from->pipeType, to, to->getPosition(world), playerPos, interactDistance, maxLength);
     }
 
     public static unsafe CanPlacePipeResult Check(Vector3 fromPos, PipeType pipeType, Vector3 to, Vector3 playerPos, float interactDistance, float maxLength)
@@ -92,12 +91,12 @@ public static class CanPlacePipe
             return new CanPlacePipeResult { canPlace = false, allowAltPath = true, errorMessage = "Pipe path blocked" };
         }
         
-        var magnitude = Vector3.Distance(fromPos, toPos);
+        var distance = Vector3.Distance(fromPos, toPos);
         Vector3 direction = Vector3.Normalize(toPos - fromPos);
 
         // The sphere is half the pipe radius so grazing neighbours do not count. The numeric mask
         // selects which layers are tested.
-        var hits = Physics.SphereCastAll(fromPos, radius * 0.5f, direction, magnitude, -20482);
+        var hits = Physics.SphereCastAll(fromPos, radius * 0.5f, direction, distance, -20482);
 
         foreach (var hit in hits) {
             // Every hit must be exempt; one blocking hit rejects the whole path.
@@ -132,16 +131,16 @@ public static class CanPlacePipe
             if (PipeBodyTouches(pipeBody, from) || PipeBodyTouches(pipeBody, to)) { return false; } // The connection you're trying to make can be the other end of an existing pipe.
         }
 
-        IntermediatePipeSphereBehaviour go1 = hit.transform.GetComponentInParent<IntermediatePipeSphereBehaviour>();
-        if (go1 != null) {
-            var node1 = go1.getNode();
-            if (OwnsNode(from, node1) || OwnsNode(to, node1)) { return false; }
+        IntermediatePipeSphereBehaviour sphere = hit.transform.GetComponentInParent<IntermediatePipeSphereBehaviour>();
+        if (sphere != null) {
+            var node = sphere.getNode();
+            if (OwnsNode(from, node) || OwnsNode(to, node)) { return false; }
         }
 
-        ConnectionInteractionCollider connectionBody = hit.transform.GetComponentInParent<ConnectionInteractionCollider>();
-        if (connectionBody != null) {
-            var node1 = connectionBody.GetConnectionPoint().owner.getNode();
-            if (OwnsNode(from, node1) || OwnsNode(to, node1)) { return false; }
+        ConnectionInteractionCollider connectionCollider = hit.transform.GetComponentInParent<ConnectionInteractionCollider>();
+        if (connectionCollider != null) {
+            var node = connectionCollider.GetConnectionPoint().owner.getNode();
+            if (OwnsNode(from, node) || OwnsNode(to, node)) { return false; }
         }
 
         return true;
