@@ -1,18 +1,17 @@
-using System;
 using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
 
 public class ComplexPolygonMesh
 {
-    public List<UnityEngine.Vector3> vertices = new List<UnityEngine.Vector3>();       // list of all vertices
+    public List<Vector3> vertices = new List<Vector3>();       // list of all vertices
     public List<List<short>> faces = new List<List<short>>();            // list of faces, each face is a list of indices into the vertices list
 
     /// <summary>
     /// Reads only v and f lines split on single spaces. A line starting with v, such as vn or vt,
     /// is also parsed as a vertex; malformed numbers throw.
     /// </summary>
-    public void loadFromObjString(String objString) {
+    public void loadFromObjString(string objString) {
 
         string[] lines = objString.Split('\n');
         string[] words;

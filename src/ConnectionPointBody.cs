@@ -60,10 +60,10 @@ public class ConnectionPointBody : MonoBehaviour, TooltipProvider
         return cp->connectedTo != null;
     }
 
-    public void SetArrowVisability(bool visable)
+    public void SetArrowVisability(bool visible)
     {
         if(hologramArrow == null) { return; }
-        hologramArrow.gameObject.SetActive(visable);
+        hologramArrow.gameObject.SetActive(visible);
     }
 
     public unsafe void Update() {
@@ -85,10 +85,10 @@ public class ConnectionPointBody : MonoBehaviour, TooltipProvider
             outputParticles.Clear();
             return;
         }
-        bool sateisfied = cp->satisfied;
+        bool satisfied = cp->satisfied;
         switch(cp->connectionType) {
             case ConnectionPointType.Output: {
-                if (sateisfied) {
+                if (satisfied) {
                     SetParticleColor(cp->staticItemType);
                     outputParticles.Play();
                 }
@@ -127,17 +127,17 @@ public class ConnectionPointBody : MonoBehaviour, TooltipProvider
         // hmmmm.... in theory we should update the particle initial when sattisfied vs not, 
         // but that would mean updating contents every tick not just creation atm. this is close to complete i think
         // it just feels bad for the users to see the thing no longer fluing when its empty
-        var mainMod1 = outputParticles.main;
-        var startCol1 = mainMod1.startColor;
-        var mainMod2 = inputParticles.main;
-        var startCol2 = mainMod2.startColor;
+        var outputMain = outputParticles.main;
+        var outputStartColor = outputMain.startColor;
+        var inputMain = inputParticles.main;
+        var inputStartColor = inputMain.startColor;
         // Both systems always get the same colour, even though only one plays at a time.
         var col = (Vector4)(Vector3)FluidPrototypes.instance[iType].color;
         // MinMaxGradient and the main module are structs, so they are changed then assigned back.
-        startCol1.color = col;
-        startCol2.color = col;
-        mainMod1.startColor = startCol1;
-        mainMod2.startColor = startCol2;
+        outputStartColor.color = col;
+        inputStartColor.color = col;
+        outputMain.startColor = outputStartColor;
+        inputMain.startColor = inputStartColor;
     }
 
     unsafe public List<VisualElement> createTooltips(TooltipRequestTags requestedTags) {
